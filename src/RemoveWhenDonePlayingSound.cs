@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RemoveWhenDonePlayingSound : MonoBehaviour
+{
+
+    public void removeMe()
+    {
+        Destroy(gameObject);
+    }
+
+}
