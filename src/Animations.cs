@@ -97,7 +97,7 @@ public class AnimNoise : MonoBehaviour{
 	/// <summary>
 	/// Freezing keeps the current rotation; only scale can be reset.
 	/// </summary>
-	public void freezeMe(bool freeze, bool resetScale){
+	public void freezeMe(bool freeze, bool resetScale = false){
 		this.freeze = freeze;
 		if(resetScale){
 			transform.localScale = baseScale;

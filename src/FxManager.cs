@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class FxManager : MonoBehaviour {
-	public static void spawnFX (Vector3 pos, Quaternion rot, string type,GameObject parentGo) {
+	public static void spawnFX (Vector3 pos, Quaternion rot, string type,GameObject parentGo = null) {
 		// The prefab path is "FX/fx" plus type; an unknown type makes Resources.Load return null
 		// and Instantiate throw.
 		GameObject myObj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("FX/fx" + type), pos, rot);

@@ -5,7 +5,7 @@ public class HelperButtonHandler : MonoBehaviour {
 	/// Without a parent the hint is attached to the main camera, which is the only place
 	/// removeHelperButtons looks for it.
 	/// </summary>
-	public static void addHelperButton (string text, bool controller, KeyCode keyCodeController, KeyCode keyCodeKeyboard ,string special, Vector2 pos, GameObject parentGo){
+	public static void addHelperButton (string text, bool controller, KeyCode keyCodeController, KeyCode keyCodeKeyboard ,string special, Vector2 pos, GameObject parentGo = null){
 		GameObject helperButton = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("GUI/Button/guHelperButton"));
 		if (parentGo == null){
 			helperButton.transform.parent = Camera.main.transform;

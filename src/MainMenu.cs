@@ -239,6 +239,7 @@ public class MainMenu : MonoBehaviour
     private void setupPlayerTanks()
     {
         //Fetch player 1 tank
+        selectedTank = GameScore.p1SelectedTank;
         p1Tank = tankList[GameScore.p1SelectedTank];
         createTankModel();
     }
@@ -301,7 +302,7 @@ public class MainMenu : MonoBehaviour
                     //Load clean game
                     SaveLoad.SaveSettings(new SettingsClass());
                     SaveLoad.SavePlayerStats(new PlayerStatsClass());
-                    SaveLoad.SaveInventory(new List<ItemClass>());
+                    SaveLoad.SaveInventory(new List<ShopClass>());
                     SaveLoad.SaveId(0);
                     List<TankClass> newTanklista = new List<TankClass>();
                     newTanklista.Add(new TankClass());

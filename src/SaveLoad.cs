@@ -32,7 +32,7 @@ public class SaveLoad : MonoBehaviour {
 
         if (!File.Exists(Application.persistentDataPath + "/savedInventory.de"))
         {
-            SaveInventory(new List<ItemClass>());
+            SaveInventory(new List<ShopClass>());
         }
 
         if (!File.Exists(Application.persistentDataPath + "/savedIDs.de"))
@@ -97,7 +97,7 @@ public class SaveLoad : MonoBehaviour {
         file.Close();
     }
 
-    public static void SaveInventory(List<ItemClass> theSaveList)
+    public static void SaveInventory(List<ShopClass> theSaveList)
     {   
         BinaryFormatter bf = new BinaryFormatter();
 
@@ -200,9 +200,9 @@ public class SaveLoad : MonoBehaviour {
         return playerInfo;
     }
 
-    public static List<ItemClass> LoadInventory()
+    public static List<ShopClass> LoadInventory()
     {
-        List<ItemClass> playerInventory = new List<ItemClass>();
+        List<ShopClass> playerInventory = new List<ShopClass>();
 
         if (File.Exists(Application.persistentDataPath + "/savedInventory.de"))
         {
@@ -210,7 +210,7 @@ public class SaveLoad : MonoBehaviour {
 
             FileStream file = File.Open(Application.persistentDataPath + "/savedInventory.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
-            playerInventory = ((List<ItemClass>)bf.Deserialize(file));
+            playerInventory = ((List<ShopClass>)bf.Deserialize(file));
 
             file.Close();
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SoundHandler : MonoBehaviour
 {
 
-    public static void playSound(GameObject theGo, string type, bool isLooping, bool randomize, bool createGo)
+    public static void playSound(GameObject theGo, string type, bool isLooping = false, bool randomize = true, bool createGo = true)
     {
         if (GameSettings.sound)
         {

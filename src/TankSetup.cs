@@ -17,7 +17,7 @@ public class TankSetup : MonoBehaviour {
 		eyeList = new List<string> ();
 		grillList = new List<string> ();
 		accList = new List<string> ();
-		List<ItemClass> ic = SaveLoad.LoadInventory ();
+		List<ShopClass> ic = SaveLoad.LoadInventory ();
 		for (int i = 0; i < ic.Count; i++) {
 			if(ic[i].type == "Hull") hullList.Add(ic[i].model);
 			if(ic[i].type == "Eyes") eyeList.Add(ic[i].model);

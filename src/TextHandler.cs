@@ -1,7 +1,19 @@
 using UnityEngine;
 
+public enum TEXT_ALIGN { Center }
+
 public class TextHandler : MonoBehaviour
 {
+    /// <summary>
+    /// Sets the text centred on the object's position, drop shadow included.
+    /// </summary>
+    public static void addText(GameObject theObject, string theText, TEXT_ALIGN align)
+    {
+        TextMesh mesh = theObject.GetComponent<TextMesh>();
+        mesh.anchor = TextAnchor.MiddleCenter;
+        mesh.alignment = TextAlignment.Center;
+        addText(theObject, theText, 1);
+    }
 
     public static void addText(GameObject theObject, string theText, int multiline)
     {
