@@ -131,8 +131,8 @@ public class GameScore : MonoBehaviour
 			ProgressBarHandler.updateProgressBarLength (guiLvl.transform.FindChild ("ProgressBar").gameObject, newExp, maxExp, lvl);
 			TextHandler.addText ((GameObject)guiLvl.transform.FindChild ("lvl").gameObject, "" + lvl, 1);
 
-			// At level 50 nothing more is saved.
-			if (exp > 0 && lvl < 50)
+			// Reaching level 50 is saved; once at level 50 nothing more is.
+			if (exp > 0 && tempStats.lvl < 50)
 			{
 				PlayerStats.addStats (1, "exp", newExp);
 				PlayerStats.addStats (1, "lvl", lvl);
@@ -165,8 +165,8 @@ public class GameScore : MonoBehaviour
 
 
 		// A lost life rolls the stage back by one, so that rpcNextLevel's increment replays the
-		// same stage.
-		if (score == -1)
+		// same stage; the last one does not, so game over shows the stage reached.
+		if (score == -1 && lives > 0)
 		{
 			//dead
 			currentLevel --;

@@ -30,6 +30,7 @@ namespace UnityEngine
             World.pendingScene = null;
             Physics.Reset();
             Input.Reset();
+            Screen.SetResolution(1280, 720, true);
             Time.time = 0;
             Time.frameCount = 0;
             Application.quitRequested = false;
