@@ -78,10 +78,7 @@ public class GameTests
         using var p = Stage.Start(Warehouse);
         GameScore.lives = 1;
         GameScore.currentLevel = 10;
-        Stage.Clear();
-        Stage.Block(1, 12);
-        Stage.Block(2, 13);
-        Stage.Bug(1, 13);
+        Stage.BugBesideTheTank();
         p.Do("wait 5");
         Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
         Assert.True(p.Shows("Reached Level: 10 / 10 Gold rewarded!") && !p.Shows("Player Dropped!"));

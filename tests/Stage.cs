@@ -44,6 +44,15 @@ public static class Stage
         return bug;
     }
 
+    /// <summary>Only a bug next to player 1's tank, walled in so that its one way is onto the tank.</summary>
+    public static void BugBesideTheTank()
+    {
+        Clear();
+        Block(1, 12);
+        Block(2, 13);
+        Bug(1, 13);
+    }
+
     public static GameObject Tank(int player = 1) =>
         GameObject.FindGameObjectsWithTag("Player").FirstOrDefault(t => t.GetComponent<PlayerScript>().playerNum == player);
 

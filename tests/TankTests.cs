@@ -58,10 +58,7 @@ public class TankTests
     public void ABugThatReachesTheTankKillsItAndALifeIsLost()
     {
         using var p = Stage.Start(Warehouse);
-        Stage.Clear();
-        Stage.Block(1, 12);
-        Stage.Block(2, 13);
-        Stage.Bug(1, 13);
+        Stage.BugBesideTheTank();
         p.Do("wait 4");
         Assert.Null(Stage.Tank());
         Assert.Equal(2, GameScore.lives);

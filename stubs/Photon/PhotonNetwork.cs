@@ -6,9 +6,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMaster, JoinedLobby, Joined, Disconnected }
-public enum LobbyType { Default, SqlLobby, AsyncRandomLobby }
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum ClientState { PeerCreated, ConnectedToMaster, JoinedLobby, Joined, Disconnected }
+public enum LobbyType { Default }
+public enum PhotonTargets { All, Others, AllBuffered, AllViaServer }
 
 public class TypedLobby
 {
@@ -28,7 +28,6 @@ public class PhotonPlayer
 {
     public int ID { get; internal set; }
     public string name { get; set; } = string.Empty;
-    public bool isLocal { get; internal set; }
 }
 
 public class RoomInfo
@@ -50,12 +49,10 @@ public static class PhotonNetwork
 {
     static readonly List<Room> rooms = new List<Room>();
     static bool offline;
-    static TypedLobby lobby;
 
-    public static PhotonPlayer player { get; private set; } = new PhotonPlayer { ID = -1, isLocal = true };
+    public static PhotonPlayer player { get; private set; } = new PhotonPlayer { ID = -1 };
     public static Room room { get; private set; }
     public static bool connected { get; private set; }
-    public static bool insideLobby => lobby != null && room == null;
     public static bool inRoom => room != null;
     public static bool isMasterClient => room != null && room.masterClientId == player.ID;
     public static bool automaticallySyncScene { get; set; }
@@ -74,9 +71,8 @@ public static class PhotonNetwork
     {
         rooms.Clear();
         room = null;
-        lobby = null;
         offline = connected = automaticallySyncScene = false;
-        player = new PhotonPlayer { ID = -1, isLocal = true };
+        player = new PhotonPlayer { ID = -1 };
         connectionStateDetailed = ClientState.PeerCreated;
     }
 
@@ -93,7 +89,6 @@ public static class PhotonNetwork
     public static bool JoinLobby(TypedLobby typedLobby)
     {
         if (!connected || offline) return false;
-        lobby = typedLobby;
         connectionStateDetailed = ClientState.JoinedLobby;
         Callback("OnJoinedLobby");
         Callback("OnReceivedRoomListUpdate");
@@ -110,7 +105,6 @@ public static class PhotonNetwork
         var created = new Room { name = roomName, maxPlayers = options.maxPlayers, open = options.isOpen, visible = options.isVisible };
         if (!offline) rooms.Add(created);
         Enter(created, true);
-        Callback("OnCreatedRoom");
         Callback("OnJoinedRoom");
         return true;
     }
@@ -142,7 +136,6 @@ public static class PhotonNetwork
         target.players.Add(player);
         if (asMaster) target.masterClientId = player.ID;
         room = target;
-        lobby = null;
         connectionStateDetailed = ClientState.Joined;
     }
 
@@ -161,9 +154,7 @@ public static class PhotonNetwork
     {
         if (room != null) LeaveRoom();
         offline = connected = false;
-        lobby = null;
         connectionStateDetailed = ClientState.Disconnected;
-        Callback("OnDisconnectedFromPhoton");
     }
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)

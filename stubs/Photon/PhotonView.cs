@@ -23,8 +23,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
-        if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
+        if (target == PhotonTargets.Others) return;
         if (gameObject == null || destroyed) return;
         foreach (var script in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
             if (Engine.Call(script, methodName, parameters ?? new object[0], m => m.GetCustomAttribute<PunRPC>() != null)) return;
@@ -43,16 +42,11 @@ public class PhotonStream
     int read;
     public PhotonStream(bool write) { isWriting = write; }
     public bool isWriting { get; }
-    public bool isReading => !isWriting;
     public void SendNext(object obj) => data.Add(obj);
     public object ReceiveNext() => data[read++];
 }
 
-public struct PhotonMessageInfo
-{
-    public PhotonPlayer sender;
-    public double timestamp;
-}
+public struct PhotonMessageInfo { }
 
 namespace Photon
 {

@@ -24,7 +24,6 @@ namespace UnityEngine
             foreach (GameObject go in World.objects) go.destroyed = true;
             World.objects.Clear();
             World.invokes.Clear();
-            World.later.Clear();
             World.posted.Clear();
             World.destroyQueue.Clear();
             World.pendingScene = null;
@@ -56,7 +55,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static readonly List<(float due, Action action)> later = new List<(float, Action)>();
         internal static readonly List<Action> posted = new List<Action>();
         internal static bool loadingAsset;
         internal static string pendingScene;
@@ -71,7 +69,6 @@ namespace UnityEngine
                 .Where(b => !b.destroyed && (!enabledOnly || b.enabled)).ToList();
 
         internal static void Invoke(MonoBehaviour target, string method, float time) => invokes.Add((target, method, Time.time + time));
-        internal static void Later(float time, Action action) => later.Add((Time.time + time, action));
 
         internal static void Awake(Component c)
         {
@@ -168,7 +165,6 @@ namespace UnityEngine
                 invokes.Remove(i);
                 if (!i.target.destroyed && !i.target.gameObject.destroyed) Call(i.target, i.method, new object[0]);
             }
-            foreach (var l in later.Where(l => l.due <= Time.time + 1e-4f).ToList()) { later.Remove(l); Run(l.action); }
         }
 
         internal static void ProcessDestroys()
@@ -209,7 +205,6 @@ namespace UnityEngine
             foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear();
             invokes.Clear();
-            later.Clear();
             destroyQueue.Clear();
             sceneName = name;
             Engine.sceneBuilder?.Invoke(name);
@@ -228,7 +223,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine(message);
         public static void LogError(object message) => Console.WriteLine(message);
     }
 
@@ -246,16 +240,16 @@ namespace UnityEngine
     {
         static readonly Resolution[] list =
         {
-            new Resolution { width = 1024, height = 768, refreshRate = 60 },
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+            new Resolution { width = 1024, height = 768 },
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1600, height = 900 },
+            new Resolution { width = 1920, height = 1080 },
         };
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; } = true;
         public static Resolution[] resolutions => (Resolution[])list.Clone();
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution currentResolution => new Resolution { width = width, height = height };
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;

@@ -45,26 +45,20 @@ namespace UnityEngine
 
         internal static KeyCode FirstKeyDown() => order.FirstOrDefault(k => k < KeyCode.Mouse0 || k > KeyCode.Mouse6);
 
-        /// <summary>Unity's names: a letter or digit in lower case, else the KeyCode name.</summary>
-        static KeyCode Parse(string name)
-        {
-            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-            if (Enum.TryParse(name.Replace(" ", ""), true, out KeyCode k)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
+        /// <summary>Unity's names of the letter keys are the letters in lower case.</summary>
+        static KeyCode Parse(string name) =>
+            Enum.TryParse(name, true, out KeyCode k) ? k : throw new ArgumentException("Input Key named: " + name + " is unknown");
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKey(string name) => GetKey(Parse(name));
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
 
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
 
         /// <summary>As Unity's default input settings: A/D and the arrows, W/S and the arrows.</summary>
@@ -76,7 +70,6 @@ namespace UnityEngine
             else throw new ArgumentException("Input Axis " + axis + " is not setup.");
             return (plus ? 1 : 0) - (minus ? 1 : 0);
         }
-        public static float GetAxis(string axis) => GetAxisRaw(axis);
 
         public static string[] GetJoystickNames() => new string[0];
     }

@@ -47,7 +47,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { if (!(obj is null)) World.destroyQueue.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else World.Later(t, () => Destroy(obj)); }
 
         public static T FindObjectOfType<T>() where T : Object =>
             World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
@@ -138,7 +137,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component
@@ -150,7 +148,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => World.Invoke(this, methodName, time);
-        public void CancelInvoke() => World.invokes.RemoveAll(i => i.target == this);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -9,13 +9,10 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public struct Bounds
     {
         public Vector3 min, max;
-        public Vector3 center => (min + max) * 0.5f;
         public bool Intersects(Bounds o) =>
             min.x < o.max.x && o.min.x < max.x && min.y < o.max.y && o.min.y < max.y && min.z < o.max.z && o.min.z < max.z;
         public bool Contains(Vector3 p) =>
@@ -67,37 +64,26 @@ namespace UnityEngine
         protected override (Vector3, Vector3) Box => (center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2));
 
         /// <summary>Moves by the given offset; walls are not checked.</summary>
-        public CollisionFlags Move(Vector3 motion)
-        {
-            transform.position += motion;
-            return CollisionFlags.None;
-        }
+        public void Move(Vector3 motion) => transform.position += motion;
     }
 
     public class Rigidbody : Component
     {
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
         public Vector3 velocity;
         public CollisionDetectionMode collisionDetectionMode;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        /// <summary>A force over one step, on a mass of 1.</summary>
+        public void AddForce(Vector3 force)
         {
-            if (isKinematic) return;
-            velocity += mode switch
-            {
-                ForceMode.Force => force * (Time.fixedDeltaTime / mass),
-                ForceMode.Acceleration => force * Time.fixedDeltaTime,
-                ForceMode.Impulse => force / mass,
-                _ => force,
-            };
+            if (!isKinematic) velocity += force * Time.fixedDeltaTime;
         }
     }
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<long> touching = new HashSet<long>();
 
         struct Item { public Collider c; public Bounds b; public Component body; public int id; }
@@ -201,7 +187,6 @@ namespace UnityEngine
             }
             return hits.ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity) => RaycastAll(ray.origin, ray.direction, maxDistance);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
         {

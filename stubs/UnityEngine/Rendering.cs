@@ -16,7 +16,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
@@ -28,7 +27,7 @@ namespace UnityEngine
             Transform t = transform;
             if (orthographic)
             {
-                Vector3 origin = t.position + t.right * (sx * orthographicSize * aspect) + t.up * (sy * orthographicSize) + t.forward * nearClipPlane;
+                Vector3 origin = t.position + t.right * (sx * orthographicSize * aspect) + t.up * (sy * orthographicSize);
                 return new Ray(origin, t.forward);
             }
             float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -42,7 +41,6 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class Mesh : Object { }
 
@@ -54,7 +52,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
 
         public Material() { color = Color.white; }
-        public Material(Shader shader) : this() { this.shader = shader; }
         public Material(Material source)
         {
             name = source.name;
@@ -75,7 +72,6 @@ namespace UnityEngine
         Material mat;
         /// <summary>A blank Material when none is set.</summary>
         public Material material { get => mat ??= new Material(); set => mat = value; }
-        public Material sharedMaterial { get => material; set => mat = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -83,18 +79,12 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[2];
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index >= positions.Length) Array.Resize(ref positions, index + 1);
-            positions[index] = position;
-        }
-        public Vector3 GetPosition(int index) => positions[index];
+        readonly Vector3[] positions = new Vector3[2];
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
     public class MeshFilter : Component
@@ -118,7 +108,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public Font font;
         public int fontSize;
-        public float characterSize = 1f;
         public float lineSpacing = 1f;
         public TextAnchor anchor = TextAnchor.UpperLeft;
         public TextAlignment alignment = TextAlignment.Left;
@@ -130,7 +119,6 @@ namespace UnityEngine
         public float duration = 1f;
         [NonSerialized] float born = Time.time;
         public bool IsAlive() => Time.time - born < duration;
-        public void Play() { born = Time.time; }
     }
 
     public class AudioClip : Object

@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         Vector3 localPos;
@@ -19,14 +17,10 @@ namespace UnityEngine
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
         internal void SetLocal(Vector3 p, Quaternion r, Vector3 s) { localPos = p; localRot = r; localScl = s; }
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
-        public Transform root => parentTransform == null ? this : parentTransform.root;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -65,14 +59,12 @@ namespace UnityEngine
             set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 l = Quaternion.Inverse(rotation) * (p - position);
@@ -80,23 +72,12 @@ namespace UnityEngine
             return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        /// <summary>Moves along the transform's own axes.</summary>
+        public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(float x, float y, float z) => localRot = localRot * Quaternion.Euler(x, y, z);
 
-        /// <summary>A direct child by name, active or not; a path with '/' steps down.</summary>
-        public Transform Find(string name)
-        {
-            Transform t = this;
-            foreach (string part in name.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => !c.gameObject.destroyed && c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-        public Transform FindChild(string name) => Find(name);
+        /// <summary>A direct child by name, active or not.</summary>
+        public Transform FindChild(string name) => children.FirstOrDefault(c => c.name == name);
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
