@@ -59,10 +59,7 @@ public class GameTests
     public void ClearedStageReportsPaysAndLoadsTheNext()
     {
         using var p = Stage.Start(Warehouse);
-        Stage.Clear();
-        Stage.Block(1, 13);
-        Stage.Bug(1, 12);
-        p.Do("hold S 0.05", "Space");
+        Stage.CrushTheLastBug(p);
         Assert.True(p.Shows("Bugs: 0"));
         p.Do("wait 3");
         Assert.True(p.Shows("Stage 1 Complete") && p.Shows("Gold +1") && p.Shows("Exp +1"));
@@ -70,6 +67,18 @@ public class GameTests
         p.Do("wait 3");
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
         Assert.True(p.Shows("Level 2") && p.Shows("Lives: 3") && p.Shows("Bugs: 7"));
+    }
+
+    [Fact]
+    public void ClearingStage30EndsTheGame()
+    {
+        using var p = Stage.Start(Warehouse);
+        GameScore.currentLevel = 30;
+        Stage.CrushTheLastBug(p);
+        p.Do("wait 6");
+        Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
+        Assert.True(p.Shows("Reached Level: 31 / 100 Gold rewarded!"));
+        Assert.Equal(30 + 100, SaveLoad.LoadPlayerStats().gold);
     }
 
     [Fact]

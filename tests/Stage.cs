@@ -53,6 +53,15 @@ public static class Stage
         Bug(1, 13);
     }
 
+    /// <summary>Only one bug, crushed at once by a block that player 1's tank pushes.</summary>
+    public static void CrushTheLastBug(Play p)
+    {
+        Clear();
+        Block(1, 13);
+        Bug(1, 12);
+        p.Do("hold S 0.05", "Space");
+    }
+
     public static GameObject Tank(int player = 1) =>
         GameObject.FindGameObjectsWithTag("Player").FirstOrDefault(t => t.GetComponent<PlayerScript>().playerNum == player);
 
