@@ -37,19 +37,15 @@ namespace UnityEngine
         static Object Clone(Object original, (Vector3, Quaternion)? pose)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) throw new NotSupportedException("Instantiate of " + original.GetType().Name);
-            GameObject copy = Cloner.Clone(source);
+            GameObject copy = Cloner.Clone(original as GameObject ?? throw new NotSupportedException("Instantiate of " + original.GetType().Name));
             if (pose.HasValue) { copy.transform.position = pose.Value.Item1; copy.transform.rotation = pose.Value.Item2; }
             Cloner.AwakeAll(copy);
-            if (original is Component c) return copy.GetComponent(c.GetType());
             return copy;
         }
 
         public static void Destroy(Object obj) { if (!(obj is null)) World.destroyQueue.Add(obj); }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
             World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
