@@ -55,6 +55,19 @@ public class TankTests
     }
 
     [Fact]
+    public void ACoinTakenFliesToTheCardAndIsCredited()
+    {
+        using var p = Stage.Start(Warehouse);
+        Stage.Clear();
+        GameObject coin = Stage.Place("Prefabs/Other/CoinPrefab", 2, 14);
+        p.Do("hold D 0.1");
+        Assert.False(coin);
+        p.Do("wait 1");
+        Assert.Equal(1, SaveLoad.LoadPlayerStats().gold);
+        Assert.True(p.Shows("x 1"));
+    }
+
+    [Fact]
     public void ABugThatReachesTheTankKillsItAndALifeIsLost()
     {
         using var p = Stage.Start(Warehouse);
