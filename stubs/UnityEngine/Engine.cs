@@ -21,11 +21,8 @@ namespace UnityEngine
         /// <summary>Clears every object, timer, key and the clock, as a fresh start of the program.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in World.objects) go.destroyed = true;
-            World.objects.Clear();
-            World.invokes.Clear();
+            World.ClearScene();
             World.posted.Clear();
-            World.destroyQueue.Clear();
             World.pendingScene = null;
             Physics.Reset();
             Input.Reset();
@@ -198,14 +195,20 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToList()) MarkDestroyed(child.gameObject);
         }
 
-        static void SwitchScene()
+        /// <summary>Every object goes, with its pending Invokes and Destroys.</summary>
+        internal static void ClearScene()
         {
-            string name = pendingScene;
-            pendingScene = null;
             foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear();
             invokes.Clear();
             destroyQueue.Clear();
+        }
+
+        static void SwitchScene()
+        {
+            string name = pendingScene;
+            pendingScene = null;
+            ClearScene();
             sceneName = name;
             Engine.sceneBuilder?.Invoke(name);
             Engine.Broadcast("OnLevelWasLoaded", 0);

@@ -92,12 +92,13 @@ namespace UnityEngine
 
         static int Cell(float v) => (int)Math.Floor(Math.Clamp(v, -1e5f, 1e5f) / 8f);
 
-        static List<Collider> Colliders() =>
-            World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToList();
+        static List<Component> Active() => World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+        static List<Collider> Colliders(List<Component> active) => active.OfType<Collider>().Where(c => c.enabled).ToList();
 
         internal static void Step()
         {
-            foreach (Rigidbody rb in World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+            List<Component> active = Active();
+            foreach (Rigidbody rb in active.OfType<Rigidbody>())
             {
                 if (rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += gravity * Time.fixedDeltaTime;
@@ -105,7 +106,7 @@ namespace UnityEngine
             }
 
             // Boxes are binned on an 8-unit grid in x and z, and only boxes that share a cell are compared.
-            var items = Colliders().Select(c => new Item { c = c, b = c.bounds, body = c.body, id = c.GetInstanceID() }).ToList();
+            var items = Colliders(active).Select(c => new Item { c = c, b = c.bounds, body = c.body, id = c.GetInstanceID() }).ToList();
             var cells = new Dictionary<(int, int), List<int>>();
             for (int i = 0; i < items.Count; i++)
             {
@@ -180,7 +181,7 @@ namespace UnityEngine
         {
             Vector3 d = direction.normalized;
             var hits = new List<RaycastHit>();
-            foreach (Collider c in Colliders())
+            foreach (Collider c in Colliders(Active()))
             {
                 float t = Hit(c.bounds, origin, d);
                 if (t >= 0 && t <= maxDistance) hits.Add(new RaycastHit { collider = c, distance = t, point = origin + d * t });
