@@ -262,7 +262,11 @@ public class BlockScript : Photon.MonoBehaviour
 
 		} else if(type == "Snow")
 		{
-			kill();
+			// stopMovement runs on every peer; only the owner sends the kill, as in OnTriggerStay.
+			if(activator == 0 && PhotonNetwork.isMasterClient || GameScore.getActivatorFromID(PhotonNetwork.player.ID) == activator || !GameScore.isNetworkGame)
+			{
+				kill();
+			}
 		} else
 		{
 			moving = false;

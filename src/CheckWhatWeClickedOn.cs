@@ -29,8 +29,8 @@ public class CheckWhatWeClickedOn : MonoBehaviour {
 		string returnStr = System.String.Empty;
 		Ray ray = Camera.main.GetComponent<Camera>().ScreenPointToRay (Input.mousePosition);
 		RaycastHit hit;
-		if (Physics.Raycast (ray, out hit)) {
-			// Throws when the hit object has no parent.
+		// An object with no parent gives an empty string too.
+		if (Physics.Raycast (ray, out hit) && hit.transform.parent != null) {
 			returnStr = hit.transform.parent.name;
 		}
 		return returnStr;

@@ -584,11 +584,11 @@ public class EnemyScript : Photon.MonoBehaviour
 	
 	private void addPlayerKills()
 	{
+		scripts.GetComponent<GameHandler>().Invoke("updateBugsLeft", 0.2f);
+
 		// Activator 0 means no player caused the kill, so no score is given.
 		if(activator != 0)
 		{
-			scripts.GetComponent<GameHandler>().Invoke("updateBugsLeft", 0.2f);
-		
 			GameScore.updatePlayerScore(activator, 1);
 		
 			// Combo, experience, coins, text and achievements run only on the activator's own

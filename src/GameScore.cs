@@ -198,14 +198,10 @@ public class GameScore : MonoBehaviour
 		// Resets shared state for a new run. Call before the first stage loads.
 		lives = 3;
 
-		if(players >= 1)
-			player1Present = true;
-		if(players >= 2)
-			player2Present = true;
-		if(players >= 3)
-			player3Present = true;
-		if(players >= 4)
-			player4Present = true;
+		player1Present = players >= 1;
+		player2Present = players >= 2;
+		player3Present = players >= 3;
+		player4Present = players >= 4;
 
 		currentLevel = 1;
 	}

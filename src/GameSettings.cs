@@ -37,7 +37,7 @@ public class GameSettings : MonoBehaviour {
 		// entry.
 		if (Input.GetJoystickNames().Length == 0) settingsData.controller = false; else settingsData.controller = true;
 		if (Screen.fullScreen) settingsData.fullscreen = true; else settingsData.fullscreen = false;
-		Resolution myRes = Screen.currentResolution;
+		Resolution myRes = new Resolution{width = Screen.width, height = Screen.height};
 		int counter = 0;
 		// Finds the index of the current width and height in Screen.resolutions; with several
 		// refresh rates the last match wins, and with no match the index stays 0.

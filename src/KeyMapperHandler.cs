@@ -214,9 +214,10 @@ public class KeyMapperHandler : MonoBehaviour {
 	}
 	void OnGUI(){
 
-		// Event.current.keyCode gives the pressed key during OnGUI; keys already bound to any
-		// player are refused, and the screen is rebuilt without a change.
-		if (currentlyChanging && Input.anyKeyDown){
+		// Event.current.keyCode gives the pressed key during OnGUI; an event with no key (layout, a
+		// mouse button) is passed over. Keys already bound to any player are refused, and the
+		// screen is rebuilt without a change.
+		if (currentlyChanging && Input.anyKeyDown && Event.current.keyCode != KeyCode.None){
 			// Because the key currently on this slot also counts as in use, a slot cannot be set
 			// again to its own key.
 			if (!checkIfKeyInUseAlready(Event.current.keyCode)){

@@ -380,10 +380,8 @@ public class MainMenu : MonoBehaviour
                 }
                 else if (CheckWhatWeClickedOn.byName() == "Local")
                 {
-                    // The button name is passed on, so this always sends "Local" while the Game
-                    // buttons are shown; it reads buttonList[selectedButton], not the clicked
-                    // object, so the clicked name and the sent name can differ.
-                    Camera.main.GetComponent<LobbyHandler>().SpawnLobby(buttonList[selectedButton].name);
+                    // The clicked button's name is passed on, so this always sends "Local".
+                    Camera.main.GetComponent<LobbyHandler>().SpawnLobby(CheckWhatWeClickedOn.byName());
                     okStart = false;
                     Destroy(menuHolder);
                 }

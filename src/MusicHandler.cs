@@ -48,7 +48,7 @@ public class MusicHandler : MonoBehaviour
 
         if (!theMusicSource.isPlaying && GameSettings.music)
         {
-            playMusic(current, true);
+            playMusic(current, false);
         }
 
         if (GameObject.Find("MusicPlayer").GetComponent<AudioFadeIn>().enabled == true)

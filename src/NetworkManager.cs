@@ -269,11 +269,11 @@ public class NetworkManager : Photon.MonoBehaviour
 		// player list has changed.
 		photonView.RPC("updatePlayerButtons",PhotonTargets.All);
 		Debug.Log ("Connected to Room");
-		// Only the master client gets the Start Game button, at index 0 of the fresh list.
+		// The lobby buttons are gone, so every client starts a fresh list; only the master client
+		// gets the Start Game button, at index 0.
+		buttonList = new List<GameObject>();
+		selectedButton = 0;
 		if(PhotonNetwork.isMasterClient){
-			buttonList = new List<GameObject>();
-			selectedButton = 0;
-
 			startGameBtn = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpButton")) as GameObject;
 			startGameBtn.transform.localPosition = new Vector3 (0, 25, 1);
 			startGameBtn.name = "Gui_StartGame";

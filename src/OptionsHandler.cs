@@ -392,7 +392,8 @@ public class OptionsHandler : MonoBehaviour {
     /// </summary>
     private void loadResolutions() {
         resList = ScreenSize.getAllResolutions();
-        Resolution tempRes = Screen.currentResolution;
+        // The window's own size: while windowed, currentResolution is the desktop's.
+        Resolution tempRes = new Resolution{width = Screen.width, height = Screen.height};
         int i = 0;
         bool stop = false;
         foreach (Resolution x in resList) {

@@ -152,7 +152,7 @@ public class SaveLoad : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
 
-            FileStream file = File.Open(Application.persistentDataPath + "/saveTankList.de", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream file = File.Open(Application.persistentDataPath + "/saveTankList.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             savedCars = ((List<TankClass>)bf.Deserialize(file));
 
@@ -170,7 +170,7 @@ public class SaveLoad : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
 
-            FileStream file = File.Open(Application.persistentDataPath + "/savedIDs.de", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream file = File.Open(Application.persistentDataPath + "/savedIDs.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             num = (int)(bf.Deserialize(file));
 
@@ -190,7 +190,7 @@ public class SaveLoad : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
 
-            FileStream file = File.Open(Application.persistentDataPath + "/savedPlayerStats.de", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream file = File.Open(Application.persistentDataPath + "/savedPlayerStats.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             playerInfo = (PlayerStatsClass)(bf.Deserialize(file));
 
@@ -208,7 +208,7 @@ public class SaveLoad : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
 
-            FileStream file = File.Open(Application.persistentDataPath + "/savedInventory.de", FileMode.Open, FileAccess.Read, FileShare.Read);
+            using FileStream file = File.Open(Application.persistentDataPath + "/savedInventory.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             playerInventory = ((List<ShopClass>)bf.Deserialize(file));
 
@@ -226,7 +226,7 @@ public class SaveLoad : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
 
-            FileStream file = File.Open(Application.persistentDataPath + "/savedSettings.de", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/savedSettings.de", FileMode.Open);
 
             info = (SettingsClass)(bf.Deserialize(file));
 
@@ -244,7 +244,7 @@ public class SaveLoad : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
 
-            FileStream file = File.Open(Application.persistentDataPath + "/savedController.de", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/savedController.de", FileMode.Open);
 
             info = (AllPlayersInputClass)(bf.Deserialize(file));
 

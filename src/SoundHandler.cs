@@ -49,8 +49,7 @@ public class SoundHandler : MonoBehaviour
             if (soundClip != null)
             {
 
-                theGo.AddComponent<SoundScript>();
-                theGo.GetComponent<SoundScript>().PlaySound(soundClip, isLooping, randomize);
+                theGo.AddComponent<SoundScript>().PlaySound(soundClip, isLooping, randomize);
 
                 if (isCreated)
                 {
@@ -58,6 +57,10 @@ public class SoundHandler : MonoBehaviour
 
                     theGo.GetComponent<RemoveWhenDonePlayingSound>().Invoke("removeMe", soundClip.length);
                 }
+            }
+            else if (isCreated)
+            {
+                Destroy(theGo);
             }
         }
 

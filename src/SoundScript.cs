@@ -43,7 +43,7 @@ public class SoundScript : MonoBehaviour {
 
         theSource.Play();
 
-        Destroy(GetComponent<SoundScript>());
+        Destroy(this);
     }
 
 }

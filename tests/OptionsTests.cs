@@ -40,6 +40,10 @@ public class OptionsTests
         p.Do("Escape");
         Assert.False(Screen.fullScreen);
         Assert.True(p.Shows("New Game"));
+        // Opened again in the window, the options keep its size.
+        p.Do("DownArrow", "DownArrow", "DownArrow", "Space");
+        Assert.True(p.Shows("1600x900"));
+        Assert.Equal(2, SaveLoad.LoadSettings().selectedResolution);
     }
 
     [Fact]
@@ -49,7 +53,8 @@ public class OptionsTests
         p.Do("UpArrow", "Space");
         Assert.True(p.Shows("p1Confirm") && p.Shows("Keypad6"));
 
-        p.Do("Space", "P");
+        // A mouse click while the slot waits is no key; the next key is taken.
+        p.Do("Space", "click 10 10", "P");
         Assert.True(p.Shows("P"));
         Assert.Equal(KeyCode.P, SaveLoad.LoadControllerInput().p1Confirm);
         Assert.Equal(KeyCode.P, PlayerInput.getPlayerInput(1).confirmKey);

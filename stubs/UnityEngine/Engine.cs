@@ -252,7 +252,8 @@ namespace UnityEngine
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; } = true;
         public static Resolution[] resolutions => (Resolution[])list.Clone();
-        public static Resolution currentResolution => new Resolution { width = width, height = height };
+        /// <summary>As Unity's: while windowed, the desktop's size (the largest listed), not the window's.</summary>
+        public static Resolution currentResolution => fullScreen ? new Resolution { width = width, height = height } : list[list.Length - 1];
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
