@@ -380,8 +380,7 @@ public class MainMenu : MonoBehaviour
                 }
                 else if (CheckWhatWeClickedOn.byName() == "Local")
                 {
-                    // The clicked button's name is passed on, so this always sends "Local".
-                    Camera.main.GetComponent<LobbyHandler>().SpawnLobby(CheckWhatWeClickedOn.byName());
+                    Camera.main.GetComponent<LobbyHandler>().SpawnLobby("Local");
                     okStart = false;
                     Destroy(menuHolder);
                 }
