@@ -742,7 +742,7 @@ public class BlockScript : Photon.MonoBehaviour
 			// The beams sit at half a tile from the centre and half a tile up, rotated to face
 			// their side.
 			float offset = tileSize * 0.5f;
-			GameObject newLaser = Object.Instantiate(Resources.Load<GameObject>("Other/Laser")) as GameObject;
+			GameObject newLaser = Object.Instantiate(Resources.Load<GameObject>("Other/Laser"));
 			newLaser.transform.parent = transform;
 			newLaser.transform.localPosition = new Vector3(0,0,0);
 

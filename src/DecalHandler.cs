@@ -9,7 +9,7 @@ public class DecalHandler : MonoBehaviour
 	/// </summary>
 	public static void spawnDecal(Vector3 pos,string type){
 		
-		GameObject go = Instantiate(Resources.Load<GameObject>("Decal/Decal_" + type),pos + new Vector3(0,0.1f,0) ,Quaternion.Euler(0,Random.Range(0,360),0)) as GameObject;
+		GameObject go = Instantiate(Resources.Load<GameObject>("Decal/Decal_" + type),pos + new Vector3(0,0.1f,0) ,Quaternion.Euler(0,Random.Range(0,360),0));
 		go.transform.parent = GameObject.Find("fxHolder").transform;
 		
 		float size = Random.Range(1,1.5f);

@@ -114,7 +114,7 @@ public class EnemyScript : Photon.MonoBehaviour
 		float modelScale = 0.75f;
 			
 		// For example, "Fly" loads "Prefabs/Bugs/Bug_Fly_1".
-		theModel = Instantiate(Resources.Load<GameObject>("Prefabs/Bugs/Bug_" + bugType + "_1")) as GameObject;
+		theModel = Instantiate(Resources.Load<GameObject>("Prefabs/Bugs/Bug_" + bugType + "_1"));
 		
 		theModel.transform.parent = transform;
 		theModel.transform.localPosition = new Vector3(0, 1, 0);
@@ -616,7 +616,7 @@ public class EnemyScript : Photon.MonoBehaviour
 				// Spawn combo text?
 				if(combo > 1)
 				{
-					GameObject guiCombo = Instantiate(Resources.Load<GameObject>("GUI/Gui_Combo")) as GameObject;
+					GameObject guiCombo = Instantiate(Resources.Load<GameObject>("GUI/Gui_Combo"));
 					guiCombo.transform.parent = Camera.main.transform.FindChild("guiCam");
 					guiCombo.transform.localPosition = new Vector3(0, 2, 10);
 					guiCombo.transform.localRotation = Quaternion.Euler(0, 0, 0);

@@ -171,7 +171,7 @@ public class GameHandler : Photon.MonoBehaviour
 				{
 					GameObject.Destroy(escPopup);
 				}
-				escPopup = GameObject.Instantiate(Resources.Load<GameObject>("Gui/Gui_EscPopup")) as GameObject;
+				escPopup = GameObject.Instantiate(Resources.Load<GameObject>("Gui/Gui_EscPopup"));
 				escPopup.transform.parent = Camera.main.transform;
 				escPopup.transform.localRotation = Quaternion.identity;
 				escPopup.transform.localPosition = new Vector3(0,0,3);
@@ -394,7 +394,7 @@ public class GameHandler : Photon.MonoBehaviour
 		// cleared. Stage 7 gives +7 gold and +7 exp.
 		int level = GameScore.currentLevel;
 
-		GameObject tempObj = GameObject.Instantiate(Resources.Load<GameObject>("GUI/Gui_ReportTitle")) as GameObject;
+		GameObject tempObj = GameObject.Instantiate(Resources.Load<GameObject>("GUI/Gui_ReportTitle"));
 		tempObj.transform.parent = Camera.main.transform.FindChild ("guiCam");
 		tempObj.transform.localPosition = new Vector3(0,ScreenSize.height - 10, 10);
 		tempObj.transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -492,7 +492,7 @@ public class GameHandler : Photon.MonoBehaviour
 
 	void spawnGuiCountdown()
 	{
-		guiCountdown = GameObject.Instantiate (Resources.Load<GameObject> ("GUI/Gui_CountdownTimer")) as GameObject;
+		guiCountdown = GameObject.Instantiate (Resources.Load<GameObject> ("GUI/Gui_CountdownTimer"));
 		guiCountdown.transform.parent = Camera.main.transform.FindChild ("guiCam");
 		guiCountdown.transform.localPosition = new Vector3 (0, 2, 10);
 		guiCountdown.transform.localRotation = Quaternion.Euler (0, 0, 0);

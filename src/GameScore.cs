@@ -69,7 +69,7 @@ public class GameScore : MonoBehaviour
 			tempScore = p4Kills;
 		}
 		// Requires the GUI_PlayerN panel to exist under guiCam for the given slot.
-		GameObject guiKill =  (GameObject)Camera.main.transform.FindChild ("guiCam").FindChild("GUI_Player" + player.ToString()).FindChild ("kills").gameObject;
+		GameObject guiKill =  Camera.main.transform.FindChild ("guiCam").FindChild("GUI_Player" + player.ToString()).FindChild ("kills").gameObject;
 		TextHandler.addText(guiKill, "Kills: " + tempScore.ToString(), 1);
 	}
 	
@@ -91,7 +91,7 @@ public class GameScore : MonoBehaviour
 		// panel.
 		if(Camera.main.transform.FindChild ("guiCam") != null && Camera.main.transform.FindChild ("guiCam").FindChild("GUI_Player"+ player) != null)
 		{
-			GameObject guiCoins =  (GameObject) Camera.main.transform.FindChild ("guiCam").FindChild("GUI_Player" + player.ToString()).FindChild ("coins").gameObject;
+			GameObject guiCoins =  Camera.main.transform.FindChild ("guiCam").FindChild("GUI_Player" + player.ToString()).FindChild ("coins").gameObject;
 			TextHandler.addText(guiCoins, "x " + tempScore.ToString(), 1);
 		}
 
@@ -105,7 +105,7 @@ public class GameScore : MonoBehaviour
 		{
 			PlayerStatsClass tempStats = SaveLoad.LoadPlayerStats ();
 
-			GameObject guiLvl = (GameObject)Camera.main.transform.FindChild ("guiCam").FindChild ("GUI_Player" + player.ToString()).gameObject;
+			GameObject guiLvl = Camera.main.transform.FindChild ("guiCam").FindChild ("GUI_Player" + player.ToString()).gameObject;
 		
 			int newExp = SaveLoad.LoadPlayerStats ().exp;
 		
@@ -129,7 +129,7 @@ public class GameScore : MonoBehaviour
 			}
 		
 			ProgressBarHandler.updateProgressBarLength (guiLvl.transform.FindChild ("ProgressBar").gameObject, newExp, maxExp, lvl);
-			TextHandler.addText ((GameObject)guiLvl.transform.FindChild ("lvl").gameObject, "" + lvl, 1);
+			TextHandler.addText (guiLvl.transform.FindChild ("lvl").gameObject, "" + lvl, 1);
 
 			// Reaching level 50 is saved; once at level 50 nothing more is.
 			if (exp > 0 && tempStats.lvl < 50)
@@ -147,7 +147,7 @@ public class GameScore : MonoBehaviour
 	{
 		if (player != 0)
 		{
-			GameObject guiTemp = (GameObject)Camera.main.transform.FindChild ("guiCam").FindChild ("GUI_Player" + player).gameObject;
+			GameObject guiTemp = Camera.main.transform.FindChild ("guiCam").FindChild ("GUI_Player" + player).gameObject;
 
 			FxManager.spawnFX (new Vector3 (0, 5.0f, -8f), Quaternion.identity, "Broken", guiTemp.transform.FindChild ("AvatarHolder").gameObject);
 			guiTemp.transform.FindChild ("AvatarHolder").FindChild("playerAvatar").GetComponent<AnimNoise>().type = "Rotate";
@@ -159,7 +159,7 @@ public class GameScore : MonoBehaviour
 	public static void updateLives(int score)
 	{
 		lives += score;
-		GameObject gui =  (GameObject)Camera.main.transform.FindChild ("guiCam").FindChild("GUI_Lives").FindChild ("text").gameObject;
+		GameObject gui =  Camera.main.transform.FindChild ("guiCam").FindChild("GUI_Lives").FindChild ("text").gameObject;
 		TextHandler.addText(gui, "Lives: " + lives, 1);
 
 

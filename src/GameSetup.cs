@@ -209,14 +209,14 @@ public class GameSetup : Photon.MonoBehaviour {
 
           // The prefab name is the themed name plus "Prefab", e.g. "CratePrefab"; an empty themed
           // name would load "Prefab".
-          GameObject block = PhotonNetwork.Instantiate("Prefabs/Blocks/"+ss+"Prefab",Vector3.zero, Quaternion.identity,0) as GameObject;     
+          GameObject block = PhotonNetwork.Instantiate("Prefabs/Blocks/"+ss+"Prefab",Vector3.zero, Quaternion.identity,0);     
           block.transform.parent = worldContainer.transform;
           block.transform.localPosition = new Vector3(x*tileSize,0,z*tileSize); 
           block.name = type;
         }
 
         if(type == "Enemy") {
-          GameObject enemy = PhotonNetwork.Instantiate("Controller/EnemyController",Vector3.zero, Quaternion.identity,0) as GameObject;     
+          GameObject enemy = PhotonNetwork.Instantiate("Controller/EnemyController",Vector3.zero, Quaternion.identity,0);     
           enemy.transform.parent = worldContainer.transform;
           enemy.transform.localPosition = new Vector3(x*tileSize,0,z*tileSize);         
           enemy.name = "Enemy";
@@ -227,7 +227,7 @@ public class GameSetup : Photon.MonoBehaviour {
         }
 
         if(type == "Coin") {
-          GameObject coin = PhotonNetwork.Instantiate("Prefabs/Other/CoinPrefab",Vector3.zero, Quaternion.identity,0) as GameObject;     
+          GameObject coin = PhotonNetwork.Instantiate("Prefabs/Other/CoinPrefab",Vector3.zero, Quaternion.identity,0);     
           coin.transform.parent = worldContainer.transform;
           coin.transform.localPosition = new Vector3(x*tileSize,0,z*tileSize); 
           coin.name = "Coin";

@@ -20,7 +20,7 @@ public class LevelUpClass : MonoBehaviour {
 		int maxLvl = 50;
 		int endExp = 200;
 		// The curve grows by a factor of 200/20 = 10 over 49 steps, about 4.8% each step.
-		float a = Mathf.Log((float)endExp/(float)baseExp)/(maxLvl-1);
+		float a = Mathf.Log((float)endExp/baseExp)/(maxLvl-1);
 		// x is chosen so the first step, from level 1 to 2, costs about baseExp, i.e. 20.
 		float x = (float)(baseExp/(Mathf.Exp(a) - 1d));
 		

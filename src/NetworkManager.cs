@@ -53,10 +53,10 @@ public class NetworkManager : Photon.MonoBehaviour
 		uiInput.text = "Room #" + Random.Range(0,1000);
 		PhotonNetwork.ConnectUsingSettings ("0.1f");
 
-		roomsListTitle = Instantiate(Resources.Load<GameObject>("Gui/Gui_RoomListTitle")) as GameObject;
+		roomsListTitle = Instantiate(Resources.Load<GameObject>("Gui/Gui_RoomListTitle"));
 		roomsListTitle.transform.localPosition = new Vector3(-ScreenSize.width+10,5,1);
 		roomsListTitle.name = "GUi_RoomListTitle";
-		pageNumGO = Instantiate(Resources.Load<GameObject>("GUI/Gui_TextObject")) as GameObject;
+		pageNumGO = Instantiate(Resources.Load<GameObject>("GUI/Gui_TextObject"));
 		pageNumGO.transform.localPosition = new Vector3(0,5,20);
 		pageNumGO.transform.localScale = new Vector3(0.35f,0.35f,0.35f);
 		updatePageNum();
@@ -194,12 +194,12 @@ public class NetworkManager : Photon.MonoBehaviour
 		// A new list is made on each lobby join, so buttons from an earlier join are not selected.
 		buttonList = new List<GameObject>();
 		//CreateRoom Button
-		createGameBtn = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpButton")) as GameObject;
+		createGameBtn = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpButton"));
 		createGameBtn.transform.localPosition = new Vector3 (0, 25, 1);
 		createGameBtn.name = "CreateRoomButton";
 		buttonList.Add(createGameBtn);
 		//JoinRandom Button
-		joinGameBtn = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpButton")) as GameObject;
+		joinGameBtn = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpButton"));
 		joinGameBtn.transform.localPosition = new Vector3 (0, 10, 1);
 		joinGameBtn.name = "JoinRandomRoomButton";
 		TextHandler.addText(joinGameBtn.transform.FindChild("text").gameObject,"Join Random Game",1);
@@ -225,7 +225,7 @@ public class NetworkManager : Photon.MonoBehaviour
 			float xCount = 0;
 			float yCount = 0;
 			for (int x = 0; x < roomsList.Length; x++) {
-				GameObject roomBtnGo = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpListBtn")) as GameObject;
+				GameObject roomBtnGo = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpListBtn"));
 				roomBtnGo.transform.parent = buttonHolder.transform;
 				roomBtnGo.transform.localPosition = new Vector3 (-ScreenSize.width + 10 + 65 * xCount, 3 + -ySpacing * yCount, 1);
 				// The button name is the room name, so a click joins by name through byTag/byName.
@@ -250,7 +250,7 @@ public class NetworkManager : Photon.MonoBehaviour
 		float xCount = 0;
 		float yCount = 0;
 		for (int x = 0; x < 100; x++) {
-			GameObject roomBtnGo = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpListBtn")) as GameObject;
+			GameObject roomBtnGo = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpListBtn"));
 			roomBtnGo.transform.parent = buttonHolder.transform;
 			roomBtnGo.transform.localPosition = new Vector3 (-ScreenSize.width + 10 + 65 * xCount, 3 + -ySpacing * yCount, 1);
 			TextHandler.addText(roomBtnGo.transform.FindChild("Text").gameObject,"HHHHHHHHHH "+ x,1);
@@ -274,7 +274,7 @@ public class NetworkManager : Photon.MonoBehaviour
 		buttonList = new List<GameObject>();
 		selectedButton = 0;
 		if(PhotonNetwork.isMasterClient){
-			startGameBtn = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpButton")) as GameObject;
+			startGameBtn = Instantiate (Resources.Load<GameObject> ("Gui/Gui_MpButton"));
 			startGameBtn.transform.localPosition = new Vector3 (0, 25, 1);
 			startGameBtn.name = "Gui_StartGame";
 			buttonList.Add(startGameBtn);

@@ -28,7 +28,7 @@ public class OptionsHandler : MonoBehaviour {
         theSettings = SaveLoad.LoadSettings();
         loadResolutions();
 
-        theGui = (GameObject) Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_Options"));
+        theGui = Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_Options"));
         // The menu follows the camera at two units in front of it, so its buttons can be hit by a
         // raycast from the camera.
         theGui.transform.parent = Camera.main.transform;
@@ -77,7 +77,7 @@ public class OptionsHandler : MonoBehaviour {
     }
 
     private void spawnButton(string type, int pos) {
-        GameObject newButton = (GameObject) Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_OptionsButton"));
+        GameObject newButton = Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_OptionsButton"));
         newButton.transform.parent = theGui.transform;
         newButton.transform.localPosition = new Vector3(0,10-1.75f*pos,-0.1f);
         newButton.transform.localRotation = Quaternion.Euler(0,0,0);  
@@ -379,9 +379,9 @@ public class OptionsHandler : MonoBehaviour {
         SoundHandler.playSound(GameObject.Find("SoundPlayer"),"Blip",false,false,false);
         for (int i = 0;i<buttonList.Count;i++) {
             if (i==selectedButton) {
-                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32(255,255,255,255);
             } else {
-                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32((byte)150,(byte)150,(byte)150,(byte)255);
+                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32(150,150,150,255);
             }
         }
     }

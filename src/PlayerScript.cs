@@ -253,7 +253,7 @@ public class PlayerScript : Photon.MonoBehaviour
 			{
 				PhotonNetwork.Destroy(other.gameObject);
 			}
-			GameObject coinFx = Instantiate(Resources.Load<GameObject>("FX/fxCoin"), other.transform.position, Quaternion.identity) as GameObject;
+			GameObject coinFx = Instantiate(Resources.Load<GameObject>("FX/fxCoin"), other.transform.position, Quaternion.identity);
 			coinFx.GetComponent<FxCoinScript>().ForcedStart(playerNum);
 		}
 	}

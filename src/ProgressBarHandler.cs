@@ -12,7 +12,7 @@ public class ProgressBarHandler : UnityEngine.MonoBehaviour
         float height = .3f;
         // Fill is a/b of maxLen; a=30, b=60 gives 1.0. b of zero yields infinity or NaN below
         // level 50.
-        float length = (float)a / (float)b * maxLen;
+        float length = (float)a / b * maxLen;
         if(lvl>=50){length=maxLen; /*Max level is always maxLen (2.0f)*/}
 
         progressBar.transform.FindChild("bar").transform.localScale = new UnityEngine.Vector3(length, height, 1);

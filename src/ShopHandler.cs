@@ -44,7 +44,7 @@ public class ShopHandler : MonoBehaviour {
         }
         selectedButton = 0;
 
-        theGui = (GameObject) Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_Options"));
+        theGui = Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_Options"));
         theGui.transform.parent = Camera.main.transform;
         theGui.transform.localPosition = new Vector3(0,0,2);
         theGui.transform.localRotation = Quaternion.Euler(0,0,0);
@@ -70,7 +70,7 @@ public class ShopHandler : MonoBehaviour {
     }
 
     private GameObject spawnText(string name, float y) {
-        GameObject textObject = (GameObject) Instantiate(Resources.Load<GameObject>("GUI/Gui_TextObject"));
+        GameObject textObject = Instantiate(Resources.Load<GameObject>("GUI/Gui_TextObject"));
         textObject.transform.parent = theGui.transform;
         textObject.transform.localPosition = new Vector3(-6.5f,y,-0.1f);
         textObject.transform.localRotation = Quaternion.Euler(0,0,0);
@@ -108,7 +108,7 @@ public class ShopHandler : MonoBehaviour {
     }
 
     private void spawnButton(ShopClass item, int pos) {
-        GameObject newButton = (GameObject) Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_OptionsButton"));
+        GameObject newButton = Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_OptionsButton"));
         newButton.transform.parent = theGui.transform;
         newButton.transform.localPosition = new Vector3(0,10-1.75f*pos,-0.1f);
         newButton.transform.localRotation = Quaternion.Euler(0,0,0);
@@ -200,9 +200,9 @@ public class ShopHandler : MonoBehaviour {
         SoundHandler.playSound(GameObject.Find("SoundPlayer"),"Blip",false,false,false);
         for (int i = 0;i<buttonList.Count;i++) {
             if (i==selectedButton) {
-                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32(255,255,255,255);
             } else {
-                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32((byte)150,(byte)150,(byte)150,(byte)255);
+                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32(150,150,150,255);
             }
         }
     }

@@ -33,7 +33,7 @@ public class TankBuilder : MonoBehaviour {
         menuHolder = new GameObject();
         menuHolder.name = "GarageHolder";
 
-        theGui = (GameObject) Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_Options"));
+        theGui = Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_Options"));
         theGui.transform.parent = Camera.main.transform;
         theGui.transform.localPosition = new Vector3(0,0,2);
         theGui.transform.localRotation = Quaternion.Euler(0,0,0);
@@ -74,7 +74,7 @@ public class TankBuilder : MonoBehaviour {
     }
 
     private void spawnButton(string type, int pos) {
-        GameObject newButton = (GameObject) Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_OptionsButton"));
+        GameObject newButton = Instantiate(Resources.Load<GameObject>("GUI/Options/Gui_OptionsButton"));
         newButton.transform.parent = theGui.transform;
         newButton.transform.localPosition = new Vector3(0,10-1.75f*pos,-0.1f);
         newButton.transform.localRotation = Quaternion.Euler(0,0,0);
@@ -216,9 +216,9 @@ public class TankBuilder : MonoBehaviour {
         SoundHandler.playSound(GameObject.Find("SoundPlayer"),"Blip",false,false,false);
         for (int i = 0;i<buttonList.Count;i++) {
             if (i==selectedButton) {
-                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32(255,255,255,255);
             } else {
-                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32((byte)150,(byte)150,(byte)150,(byte)255);
+                buttonList[i].transform.FindChild("title").GetComponent<TextMesh>().color = new Color32(150,150,150,255);
             }
         }
     }

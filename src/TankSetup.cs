@@ -44,9 +44,9 @@ public class TankSetup : MonoBehaviour {
 			GameObject obj = null;
 			// Only accessory prefabs carry the "_Prefab" suffix in their resource path.
 			if(type == "Acc"){
-				obj = (GameObject)Instantiate(Resources.Load<GameObject> ("Prefabs/Tank/"+type+"/"+type+"_"+choice+"_Prefab"));
+				obj = Instantiate(Resources.Load<GameObject> ("Prefabs/Tank/"+type+"/"+type+"_"+choice+"_Prefab"));
 			}else{
-				obj = (GameObject)Instantiate(Resources.Load<GameObject> ("Prefabs/Tank/"+type+"/"+type+"_"+choice));
+				obj = Instantiate(Resources.Load<GameObject> ("Prefabs/Tank/"+type+"/"+type+"_"+choice));
 			}
 			obj.transform.parent = parent.transform;
 			obj.transform.localRotation = Quaternion.Euler(new Vector3(0f,0f,0f));

@@ -40,7 +40,7 @@ public class TextHandler : MonoBehaviour
 
         if (theObject.transform.FindChild("drop") == null)
         {
-            GameObject theDrop = (GameObject)Instantiate(theObject, theObject.transform.position, theObject.transform.rotation);
+            GameObject theDrop = Instantiate(theObject, theObject.transform.position, theObject.transform.rotation);
 
             theDrop.transform.parent = theObject.transform;
             theDrop.transform.localScale = Vector3.one;
