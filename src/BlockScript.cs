@@ -387,8 +387,8 @@ public class BlockScript : Photon.MonoBehaviour
 
 		// The four rays cast outward in every direction. Each neighbour is pushed with the side
 		// name opposite the ray, so it moves away from the bomb.
-		Vector3 offset = Vector3.zero;
-		float rangeMin = tileSize;
+		Vector3 direction = Vector3.zero;
+		float range = tileSize;
 		string explodeDir = "";
 
 		for(int j = 0; j < 4; j++)
@@ -397,35 +397,35 @@ public class BlockScript : Photon.MonoBehaviour
 			if(j == 0)
 			{
 				explodeDir = "Down";
-				offset = Vector3.forward;
+				direction = Vector3.forward;
 			}
 
 			if(j == 1)
 			{
 				explodeDir = "Up";
-				offset = Vector3.back;
+				direction = Vector3.back;
 			}
 
 			if(j == 2)
 			{
 				explodeDir = "Right";
-				offset = Vector3.left;
+				direction = Vector3.left;
 			}
 			
 			if(j == 3)
 			{
 				explodeDir = "Left";
-				offset = Vector3.right;
+				direction = Vector3.right;
 			}
 
 		
 		Vector3 checkpos = new Vector3(transform.position.x,2,transform.position.z);
-		RaycastHit[] hits = Physics.RaycastAll(checkpos, offset);
+		RaycastHit[] hits = Physics.RaycastAll(checkpos, direction);
 			
 			foreach (RaycastHit hit in hits)
 			{
 				// RaycastAll is unbounded, so hits are filtered to one tile (8 units).
-				if(hit.distance <= rangeMin && hit.collider != null)
+				if(hit.distance <= range && hit.collider != null)
 				{
 					// Only the master pushes blocks and kills enemies. Each peer kills only its
 					// own player.
@@ -563,26 +563,26 @@ public class BlockScript : Photon.MonoBehaviour
 		
 		Vector3 offset = Vector3.zero;
 		
-		float rangeMin = tileSize;
+		float range = tileSize;
 		
 		if(dir == "Up")
 		{
-			offset = new Vector3(0,0,rangeMin);
+			offset = new Vector3(0,0,range);
 		}
 		
 		if(dir == "Down")
 		{
-			offset = new Vector3(0,0,-rangeMin);
+			offset = new Vector3(0,0,-range);
 		}
 		
 		if(dir == "Left")
 		{
-			offset = new Vector3(-rangeMin,0,0);
+			offset = new Vector3(-range,0,0);
 		}
 		
 		if(dir == "Right")
 		{
-			offset = new Vector3(rangeMin,0,0);
+			offset = new Vector3(range,0,0);
 		}
 		
 		// The check casts downward from height 10, one tile over in the given direction, and
@@ -782,30 +782,30 @@ public class BlockScript : Photon.MonoBehaviour
 
 	void checkLaserCollision(string dir)
 	{
-		Vector3 offset = Vector3.zero;
+		Vector3 direction = Vector3.zero;
 		
 		if(dir == "Up")
 		{
-			offset = Vector3.forward;
+			direction = Vector3.forward;
 		}
 		
 		if(dir == "Down")
 		{
-			offset = Vector3.back;
+			direction = Vector3.back;
 		}
 		
 		if(dir == "Left")
 		{
-			offset = Vector3.left;
+			direction = Vector3.left;
 		}
 		
 		if(dir == "Right")
 		{
-			offset = Vector3.right;
+			direction = Vector3.right;
 		}
 
 		Vector3 checkpos = new Vector3(transform.position.x,4,transform.position.z);
-		RaycastHit[] hits = Physics.RaycastAll(checkpos, offset);
+		RaycastHit[] hits = Physics.RaycastAll(checkpos, direction);
 
 		// With nothing in the way the beam stays at 1000 units.
 		float laserLength = 1000f;

@@ -205,11 +205,11 @@ public class GameSetup : Photon.MonoBehaviour {
         type = blockList[i];
 
         if(type == "Block" || type == "Special" || type == "Border") {
-          string ss = getThemeBlocks(type);
+          string themedName = getThemeBlocks(type);
 
           // The prefab name is the themed name plus "Prefab", e.g. "CratePrefab"; an empty themed
           // name would load "Prefab".
-          GameObject block = PhotonNetwork.Instantiate("Prefabs/Blocks/"+ss+"Prefab",Vector3.zero, Quaternion.identity,0);     
+          GameObject block = PhotonNetwork.Instantiate("Prefabs/Blocks/"+themedName+"Prefab",Vector3.zero, Quaternion.identity,0);     
           block.transform.parent = worldContainer.transform;
           block.transform.localPosition = new Vector3(x*tileSize,0,z*tileSize); 
           block.name = type;

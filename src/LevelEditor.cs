@@ -35,10 +35,10 @@ public class LevelEditor : MonoBehaviour {
 	void createEmptyGrid () {
 
 		// The outer loop runs over gridWidth and the inner over gridHeight, so list index =
-		// y*gridHeight + x; with 21x16 that is 336 entries, the outer ring marked Border.
-		for(int y=0; y<gridWidth; y++){
-			for(int x=0; x<gridHeight; x++){
-				if(y==0 || y==gridWidth-1 || x==0 || x==gridHeight-1 ){
+		// x*gridHeight + z; with 21x16 that is 336 entries, the outer ring marked Border.
+		for(int x=0; x<gridWidth; x++){
+			for(int z=0; z<gridHeight; z++){
+				if(x==0 || x==gridWidth-1 || z==0 || z==gridHeight-1 ){
 					blockList.Add("Border");
 				}else{
 					blockList.Add("Block");
@@ -54,7 +54,7 @@ public class LevelEditor : MonoBehaviour {
 		int loadCount = 0;
 
 		// Only interior "Block" cells consume loaded values, so the loaded list must hold at least
-		// (gridWidth-2)*(gridHeight-2) entries, 19*14 = 266 for the defaults, in the same y-major
+		// (gridWidth-2)*(gridHeight-2) entries, 19*14 = 266 for the defaults, in the same x-major
 		// order.
 		for(int i=0; i<blockList.Count; i++){
 			if(blockList[i]=="Block"){
@@ -71,10 +71,10 @@ public class LevelEditor : MonoBehaviour {
 		int count = 0;
 		string blockType = string.Empty;
 
-		for(int y=0; y<gridWidth; y++){
-			for(int x=0; x<gridHeight; x++){
+		for(int x=0; x<gridWidth; x++){
+			for(int z=0; z<gridHeight; z++){
 
-				// Reads blockList in the same y-then-x order createEmptyGrid filled it, so count
+				// Reads blockList in the same x-then-z order createEmptyGrid filled it, so count
 				// lines up with each cell.
 				blockType = blockList[count];
 
@@ -90,7 +90,7 @@ public class LevelEditor : MonoBehaviour {
 
 					GameObject blockPrefab = Instantiate( Resources.Load<GameObject>("Prefabs/Blocks/"+blockType) );
 					blockPrefab.transform.parent = worldContainer.transform;
-					blockPrefab.transform.localPosition = new Vector3( y*tileSize, 0, x*tileSize);
+					blockPrefab.transform.localPosition = new Vector3( x*tileSize, 0, z*tileSize);
 					blockPrefab.name = blockType;
 					blockPrefab.AddComponent<BoxCollider>();
 					blockPrefab.GetComponent<BoxCollider>().size = new Vector3( tileSize, tileSize, tileSize);

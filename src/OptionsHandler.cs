@@ -395,17 +395,17 @@ public class OptionsHandler : MonoBehaviour {
         // The window's own size: while windowed, currentResolution is the desktop's.
         Resolution tempRes = new Resolution{width = Screen.width, height = Screen.height};
         int i = 0;
-        bool stop = false;
-        foreach (Resolution x in resList) {
-            if (x.width==tempRes.width&&x.height==tempRes.height) {
+        bool found = false;
+        foreach (Resolution res in resList) {
+            if (res.width==tempRes.width&&res.height==tempRes.height) {
 
                 // There is no break here, so if sizes repeat, the last match wins.
                 theSettings.selectedResolution = i;
-                stop = true;
+                found = true;
             }
             i+=1;
         }
-        if (!stop) {
+        if (!found) {
             theSettings.selectedResolution = 0;
         }
 

@@ -146,7 +146,7 @@ public class SaveLoad : MonoBehaviour {
     
     public static List<TankClass> LoadTankList()
     {
-        List<TankClass> savedCars = new List<TankClass>();
+        List<TankClass> savedTanks = new List<TankClass>();
 
         if (File.Exists(Application.persistentDataPath + "/saveTankList.de"))
         {
@@ -154,12 +154,12 @@ public class SaveLoad : MonoBehaviour {
 
             using FileStream file = File.Open(Application.persistentDataPath + "/saveTankList.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
-            savedCars = ((List<TankClass>)bf.Deserialize(file));
+            savedTanks = ((List<TankClass>)bf.Deserialize(file));
 
             file.Close();
         }
 
-        return savedCars;
+        return savedTanks;
     }
 
     public static int LoadId()
