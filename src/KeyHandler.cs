@@ -156,6 +156,4 @@ public class InputClass
 	public KeyCode confirmJoy = KeyCode.JoystickButton0;
 	public KeyCode cancelJoy = KeyCode.JoystickButton1;
 	public KeyCode escapeJoy = KeyCode.JoystickButton6;
-	
-	public InputClass(){}
 }

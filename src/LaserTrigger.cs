@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class LaserTrigger : MonoBehaviour {
-  public LaserTrigger() {}
 
   private void OnTriggerStay(Collider other) {
     // Only the owning client kills its own player, so each death happens once and not on every

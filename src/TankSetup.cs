@@ -95,7 +95,7 @@ public class TankSetup : MonoBehaviour {
 			acc = accList[Random.Range(0,accList.Count)],
 			exhaust = "A",
 			grill = grillList[Random.Range(0,grillList.Count)],
-			colHull = Random.Range(0,14)
+			colHull = Random.Range(0,ColorHandler.colAmmount)
 		};
 		return tank;
 	}

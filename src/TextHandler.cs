@@ -29,7 +29,7 @@ public class TextHandler : MonoBehaviour
                 if (tempInt >= multiline && theText[i] == ' ')
                 {
                     temp = temp.Remove(temp.Length - 1);
-                    temp += "\n"; ;
+                    temp += "\n";
                     tempInt = 0;
                 }
             }
