@@ -263,27 +263,23 @@ public class MainMenu : MonoBehaviour
         float modelScale = 3f;
 
         //Create tank
-        GameObject p1Tmp = TankSetup.setupTank(p1Tank, false);
-        p1Tmp.transform.parent = menuHolder.transform;
-        p1Tmp.transform.localRotation = Quaternion.Euler(-10f, 0f, 0f);
-        p1Tmp.transform.localScale = new Vector3(modelScale, modelScale, modelScale);
-        p1Tmp.transform.localPosition = new Vector3(-ScreenSize.width + 24f, ScreenSize.height - 40f, 35f);
-        p1Tmp.AddComponent(typeof(AnimNoise));
-        p1Tmp.GetComponent<AnimNoise>().type = "Rotate Left Right";
-
-        p1Model = p1Tmp;
+        p1Model = TankSetup.setupTank(p1Tank, false);
+        p1Model.transform.parent = menuHolder.transform;
+        p1Model.transform.localRotation = Quaternion.Euler(-10f, 0f, 0f);
+        p1Model.transform.localScale = new Vector3(modelScale, modelScale, modelScale);
+        p1Model.transform.localPosition = new Vector3(-ScreenSize.width + 24f, ScreenSize.height - 40f, 35f);
+        p1Model.AddComponent(typeof(AnimNoise));
+        p1Model.GetComponent<AnimNoise>().type = "Rotate Left Right";
 
         //Crete tank id
-        GameObject idTmp = Instantiate(Resources.Load("GUI/Gui_TextObject")) as GameObject;
-        idTmp.transform.parent = menuHolder.transform;
-        idTmp.transform.localPosition = new Vector3(-ScreenSize.width + 20f, ScreenSize.height - 47f, 35f);
-        idTmp.transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
-        idTmp.name = "TankId";
+        p1Id = Instantiate(Resources.Load("GUI/Gui_TextObject")) as GameObject;
+        p1Id.transform.parent = menuHolder.transform;
+        p1Id.transform.localPosition = new Vector3(-ScreenSize.width + 20f, ScreenSize.height - 47f, 35f);
+        p1Id.transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
+        p1Id.name = "TankId";
         // The label always reads out of 4, while left and right wrap on tankList.Count; the two
         // only agree when the saved list holds four tanks, as the reset shortcut writes.
-        TextHandler.addText(idTmp, (selectedTank + 1) + "/4", 1);
-
-        p1Id = idTmp;
+        TextHandler.addText(p1Id, (selectedTank + 1) + "/4", 1);
     }
 
     void Update()

@@ -139,9 +139,7 @@ public class SaveLoad : MonoBehaviour {
     {
         List<TankClass> theTankList = LoadTankList();
 
-        TankClass newTank = theTankList[id];
-
-        return newTank;
+        return theTankList[id];
     }
     
     public static List<TankClass> LoadTankList()
