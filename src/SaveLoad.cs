@@ -153,8 +153,6 @@ public class SaveLoad : MonoBehaviour {
             using FileStream file = File.Open(Application.persistentDataPath + "/saveTankList.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             savedTanks = ((List<TankClass>)bf.Deserialize(file));
-
-            file.Close();
         }
 
         return savedTanks;
@@ -171,8 +169,6 @@ public class SaveLoad : MonoBehaviour {
             using FileStream file = File.Open(Application.persistentDataPath + "/savedIDs.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             num = (int)(bf.Deserialize(file));
-
-            file.Close();
         }
 
         SaveId(num + 1);
@@ -191,8 +187,6 @@ public class SaveLoad : MonoBehaviour {
             using FileStream file = File.Open(Application.persistentDataPath + "/savedPlayerStats.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             playerInfo = (PlayerStatsClass)(bf.Deserialize(file));
-
-            file.Close();
         }
 
         return playerInfo;
@@ -209,8 +203,6 @@ public class SaveLoad : MonoBehaviour {
             using FileStream file = File.Open(Application.persistentDataPath + "/savedInventory.de", FileMode.Open, FileAccess.Read, FileShare.Read);
 
             playerInventory = ((List<ShopClass>)bf.Deserialize(file));
-
-            file.Close();
         }
 
         return playerInventory;
@@ -227,8 +219,6 @@ public class SaveLoad : MonoBehaviour {
             using FileStream file = File.Open(Application.persistentDataPath + "/savedSettings.de", FileMode.Open);
 
             info = (SettingsClass)(bf.Deserialize(file));
-
-            file.Close();
         }
 
         return info;
@@ -245,8 +235,6 @@ public class SaveLoad : MonoBehaviour {
             using FileStream file = File.Open(Application.persistentDataPath + "/savedController.de", FileMode.Open);
 
             info = (AllPlayersInputClass)(bf.Deserialize(file));
-
-            file.Close();
         }
 
         return info;
